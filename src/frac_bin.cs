@@ -306,13 +306,13 @@ namespace FractalDiagram
 				return new frac_typeerror("operator ':' : no name");
 			}
 			if(type.Equals("=")){
-				frac_type exp1type = exp1.get_type(env, text);
-				if(exp1type.iserror())
-					return exp1type;
+				frac_type deftype = exp1.get_type(env, text);
+				if(deftype.iserror())
+					return deftype;
 				string name = exp2.getname();
 				if(!name.Equals("")){
-					env.define(name, exp1type);
-					return exp1type;
+					env.define(name, deftype);
+					return deftype;
 				}
 				return new frac_typeerror("operator '=' : no name");
 			}

@@ -4,13 +4,14 @@ using System.Windows.Forms;
 namespace FractalDiagram
 {
 	/// <summary>
-	/// Message log that, as written, discards every appended string.
+	/// Message log: a multiline TextBox to whose text append() adds each string.
 	/// </summary>
-	public class fractal_text
+	public class fractal_text : System.Windows.Forms.TextBox
 	{
 		public fractal_text ()
 		{
+			Multiline = true;
 		}
-		public void append(String str) {}
+		public void append(String str) {AppendText(str);}
 	}
 }
