@@ -416,7 +416,7 @@ namespace FractalDiagram
 				// Mirrors interior points about x=50 by swapping kk with max_node-kk; points 0 and
 				// max_node stay as the fixed ends. With an even count the middle point is mirrored
 				// onto itself.
-				for(kk=1;kk<=(max_node-1)/2;kk++){
+				for(kk=1;kk<=max_node/2;kk++){
 					long x1,y1,x2,y2;
 					x1 = src_lines.get_x(kk);
 					y1 = src_lines.get_y(kk);

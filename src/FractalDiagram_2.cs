@@ -145,8 +145,8 @@ namespace FractalDiagram
 			for(int i=0;i<list.size();i++){
 				frac_type r = ((frac_exp)list.elementAt(i)).get_type(env, stattext);
 				if(r.iserror()){
-					// The position in the message is always 2, whatever the failing index is.
-					return "Error: "+r.get_msg()+" at "+Convert.ToString(2);
+					// The position counts expressions from 1, as the parser counts lines.
+					return "Error: "+r.get_msg()+" at "+Convert.ToString(i+1);
 				}
 			}
 			return "OK";
@@ -189,11 +189,10 @@ namespace FractalDiagram
 		}
 		public frac_fig color_change(double r, double g, double b){
 			// Channel shifts wrap modulo 256 and the fraction is dropped. For example 250 + 10
-			// gives 4, and 5 - 10 gives 251. The added 256 keeps the result non-negative only when
-			// the shift is no lower than -256.
-			int fgr = (fgcolor.getRed()+(int)r+256)%256;
-			int fgg = (fgcolor.getGreen()+(int)g+256)%256;
-			int fgb = (fgcolor.getBlue()+(int)b+256)%256;
+			// gives 4, and 5 - 10 gives 251; any shift lands in 0..255.
+			int fgr = ((fgcolor.getRed()+(int)r)%256+256)%256;
+			int fgg = ((fgcolor.getGreen()+(int)g)%256+256)%256;
+			int fgb = ((fgcolor.getBlue()+(int)b)%256+256)%256;
 			return new frac_fig(cx, cy, dx, dy, new MVColor(fgr, fgg, fgb));
 		}
 		public void draw_line(frac_graphics g){

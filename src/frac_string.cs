@@ -235,8 +235,8 @@ namespace FractalDiagram
 					if (f.iserror()) return f;
 					frac_exp a = get_prim();
 					if (a.iserror()) return a;
-					frac_exp b1 = new frac_bin("apply",a,f);
-					e = new frac_bin("apply",e,b1);
+					frac_exp b1 = new frac_apply(a,f);
+					e = new frac_apply(e,b1);
 				}
 				else if (s.Equals("~~"))
 				{

@@ -10,7 +10,7 @@ namespace FractalDiagram.Tests
 {
 	public class FractalEditTests
 	{
-		static T find<T>(Control owner, string name) where T : Control
+		internal static T find<T>(Control owner, string name) where T : Control
 		{
 			return (T)owner.Controls.Find(name, true)[0];
 		}
@@ -31,10 +31,10 @@ namespace FractalDiagram.Tests
 		}
 
 		/// <summary>
-		/// Clicks 描画 on the program and paints the canvas into a bitmap; gives the count of
-		/// dark pixels and the log.
+		/// Clicks 描画 on the program and paints the canvas into a bitmap, as its paint event
+		/// does; gives the bitmap and the log.
 		/// </summary>
-		static int draw(string program, out string log)
+		internal static Bitmap draw(string program, out string log)
 		{
 			using(FractalEdit edit = new FractalEdit())
 			{
@@ -42,42 +42,47 @@ namespace FractalDiagram.Tests
 				find<TextBox>(edit, "TextProgram").Text = program;
 				find<Button>(edit, "CommandDraw").PerformClick();
 				fractal_canvas canvas = find<fractal_canvas>(edit, "canvas");
-				using(Bitmap bmp = new Bitmap(canvas.Width, canvas.Height))
-				{
-					using(Graphics g = Graphics.FromImage(bmp))
-						canvas.paint(new MVGraphics(g, canvas.Font));
-					log = find<fractal_text>(edit, "frac_status").Text;
-					int dark = 0;
-					for(int x = 0; x < bmp.Width; x++)
-						for(int y = 0; y < bmp.Height; y++)
-						{
-							Color c = bmp.GetPixel(x, y);
-							if(c.A == 255 && c.GetBrightness() < 0.5)
-								dark++;
-						}
-					return dark;
-				}
+				Bitmap bmp = new Bitmap(canvas.Width, canvas.Height);
+				using(Graphics g = Graphics.FromImage(bmp))
+					canvas.paint(new MVGraphics(g, canvas.Font));
+				log = find<fractal_text>(edit, "frac_status").Text;
+				return bmp;
 			}
+		}
+
+		internal static bool dark(Color c)
+		{
+			return c.A == 255 && c.GetBrightness() < 0.5;
+		}
+
+		static int dark(Bitmap bmp)
+		{
+			int n = 0;
+			for(int x = 0; x < bmp.Width; x++)
+				for(int y = 0; y < bmp.Height; y++)
+					if(dark(bmp.GetPixel(x, y)))
+						n++;
+			return n;
 		}
 
 		[Fact]
 		public void Draw_TypeChecksThenPaintsTheFigure()
 		{
 			string log;
-			int dark = draw("(0.5 tx) * dl + (1 tm) * (0.5 tx) * (1.57 tr) * dl", out log);
+			using(Bitmap bmp = draw("(0.5 tx) * dl + (1 tm) * (0.5 tx) * (1.57 tr) * dl", out log))
+				Assert.True(dark(bmp) > 0);
 			Assert.Contains("Type: OK", log);
 			Assert.Contains("Draw: OK", log);
-			Assert.True(dark > 0);
 		}
 
 		[Fact]
 		public void Draw_ParseMistakeIsLoggedAndNothingDrawn()
 		{
 			string log;
-			int dark = draw("(", out log);
+			using(Bitmap bmp = draw("(", out log))
+				Assert.Equal(0, dark(bmp));
 			Assert.Contains("no word at line 1 char 1", log);
 			Assert.DoesNotContain("Type:", log);
-			Assert.Equal(0, dark);
 		}
 	
 		/// <summary>
