@@ -55,6 +55,29 @@ namespace FractalDiagram.Tests
 			return c.A == 255 && c.GetBrightness() < 0.5;
 		}
 
+		/// <summary>
+		/// The colour of the model point (x, y), placed as fractal_canvas places it, or of the
+		/// pixel i across and j down from it.
+		/// </summary>
+		internal static Color at(Bitmap bmp, double x, double y, int i = 0, int j = 0)
+		{
+			int d = Math.Min(bmp.Width, bmp.Height) / 4;
+			return bmp.GetPixel(bmp.Width / 2 + (int)Math.Floor(x * d) + i, bmp.Height / 2 + (int)Math.Floor(-y * d) + j);
+		}
+
+		/// <summary>
+		/// Whether the model point (x, y), or a pixel beside it, is dark: figures from a polyline
+		/// round their numbers to two places.
+		/// </summary>
+		internal static bool dark(Bitmap bmp, double x, double y)
+		{
+			for(int i = -1; i <= 1; i++)
+				for(int j = -1; j <= 1; j++)
+					if(dark(at(bmp, x, y, i, j)))
+						return true;
+			return false;
+		}
+
 		static int dark(Bitmap bmp)
 		{
 			int n = 0;
@@ -84,7 +107,7 @@ namespace FractalDiagram.Tests
 			Assert.Contains("no word at line 1 char 1", log);
 			Assert.DoesNotContain("Type:", log);
 		}
-	
+
 		/// <summary>
 		/// Waits for the dialog T to open, acts on it, then clicks its button.
 		/// </summary>
