@@ -225,18 +225,22 @@ namespace FractalDiagram
 		{
 			if(bubble.get_type().Equals("line"))
 			{
-				FractalLine dialog = new FractalLine(this, frac_status, bubble.linestostring(), bubble.cycletostring());
-				if(dialog.ShowDialog(this) != DialogResult.OK)
-					return false;
-				bubble.linesfromstring(dialog.getSourceText());
+				using(FractalLine dialog = new FractalLine(this, frac_status, bubble.linestostring(), bubble.cycletostring()))
+				{
+					if(dialog.ShowDialog(this) != DialogResult.OK)
+						return false;
+					bubble.linesfromstring(dialog.getSourceText());
+				}
 			}
 			else
 			{
-				FractalCycle dialog = new FractalCycle(this, frac_status, bubble.linestostring(), bubble.cycletostring());
-				if(dialog.ShowDialog(this) != DialogResult.OK)
-					return false;
-				bubble.linesfromstring(dialog.getSourceText());
-				bubble.cyclefromstring(dialog.getCycleText());
+				using(FractalCycle dialog = new FractalCycle(this, frac_status, bubble.linestostring(), bubble.cycletostring()))
+				{
+					if(dialog.ShowDialog(this) != DialogResult.OK)
+						return false;
+					bubble.linesfromstring(dialog.getSourceText());
+					bubble.cyclefromstring(dialog.getCycleText());
+				}
 			}
 			TextProgram.SelectedText = bubble.get_exp();
 			return true;
