@@ -45,8 +45,8 @@ namespace FractalDiagram
 		}
 
 		/// <summary>
-		/// The copy constructor hands over the same segment and cycle objects, so changes through
-		/// either bubble show in both.
+		/// The copy constructor clones the segment chain and the cycle, so the copy can be edited
+		/// without changing the original.
 		/// </summary>
 		public ClassBubble(ClassBubble bubble)
 			: base()
@@ -64,8 +64,8 @@ namespace FractalDiagram
 
 			src = new ClassLines(frac_status);
 			cycle = new ClassCycle();
-			set_src(bubble.src);
-			set_cycle(bubble.cycle);
+			set_src(bubble.src.get_clone());
+			set_cycle(bubble.cycle.get_clone());
 		}
 
 		public string get_type()

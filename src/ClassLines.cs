@@ -14,7 +14,7 @@ namespace FractalDiagram
 		private string Format(double x)
 		{
 			// Rounds to two decimals, e.g. 1.41421 gives 1.41.
-			return (Math.Floor(x * 100 + 0.5) / 100.0).ToString();
+			return (Math.Floor(x * 100 + 0.5) / 100.0).ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public ClassLines(fractal_text status)

@@ -18,11 +18,10 @@ namespace FractalDiagram
 
 		public void set_value(int idx, double val)
 		{
-			// Setting past the end grows the Vector and leaves unset slots empty, which get_value
-			// cannot cast to double.
-			if(idx > array.size())
+			// Setting past the end grows the Vector and fills the unset slots with 0.
+			while(idx > array.size())
 			{
-				array.setSize(idx);
+				array.addElement(0.0);
 			}
 			array.setElementAt(val, idx-1);
 		}

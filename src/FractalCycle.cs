@@ -350,7 +350,7 @@ namespace FractalDiagram
 
 		private void CommandMaxDown_Click(object sender, System.EventArgs e)
 		{
-			int count = System.Convert.ToInt32(TextMaxVal.Text);
+			int.TryParse(TextMaxVal.Text, out int count);
 			if (count > 0) {
 				TextMaxVal.Text = System.Convert.ToString(count - 1);
 			}
@@ -358,13 +358,13 @@ namespace FractalDiagram
 
 		private void CommandMinUp_Click(object sender, System.EventArgs e)
 		{
-			int count = System.Convert.ToInt32(TextMinVal.Text);
+			int.TryParse(TextMinVal.Text, out int count);
 			TextMinVal.Text = System.Convert.ToString(count + 1);
 		}
 
 		private void CommandMinDown_Click(object sender, System.EventArgs e)
 		{
-			int count = System.Convert.ToInt32(TextMinVal.Text);
+			int.TryParse(TextMinVal.Text, out int count);
 			if (count > 0) {
 				TextMinVal.Text = System.Convert.ToString(count - 1);
 			}
@@ -372,7 +372,7 @@ namespace FractalDiagram
 
 		private void CommandMaxUp_Click(object sender, System.EventArgs e)
 		{
-			int count = System.Convert.ToInt32(TextMaxVal.Text);
+			int.TryParse(TextMaxVal.Text, out int count);
 			TextMaxVal.Text = System.Convert.ToString(count + 1);
 		}
 

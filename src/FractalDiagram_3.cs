@@ -150,7 +150,7 @@ namespace FractalDiagram
 		double num;
 		public frac_num(string n){
 			type = "real";
-			num = Convert.ToDouble(n);
+			num = Convert.ToDouble(n, System.Globalization.CultureInfo.InvariantCulture);
 		}	
 		public frac_num(double n){
 			type = "real";

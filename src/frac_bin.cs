@@ -183,6 +183,8 @@ namespace FractalDiagram
 						return new frac_figset("error", list.get_msg());
 					if(list.isnull())
 						return new frac_figset("error", "operator ? : list null");
+					if(!list.islist())
+						return new frac_bin(type, list, exp2).draw(set, env, g);
 					frac_exp left = list.left(), right = list.right();
 					// Indexing counts from the end of the list: 0 picks the last element (right).
 					// Each step drops the last element and recurses with n-1.
@@ -204,13 +206,15 @@ namespace FractalDiagram
 						return new frac_figset("error", list.get_msg());
 					if(list.isnull())
 						return new frac_figset("error", "operator | : list null");
+					if(!list.islist())
+						return new frac_bin(type, list, exp2).draw(set, env, g);
 					frac_exp left = list.left(), right = list.right();
 					// "|" maps exp2 over the list and rebuilds it with ",", recursing on the left
 					// part and applying exp2 to the last element.
 					return new frac_bin(",", new frac_bin(type, left, exp2), new frac_apply(right, exp2)).draw(set, env, g);
 				}
 				else
-					return exp1.draw(set, env, g);
+					return new frac_apply(exp1, exp2).draw(set, env, g);
 			}
 			else if(type.Equals("~~")){
 				if(exp1.islist()){
@@ -219,6 +223,8 @@ namespace FractalDiagram
 						return new frac_figset("error", list.get_msg());
 					if(list.isnull())
 						return new frac_figset("error", "operator ~~ : list null");
+					if(!list.islist())
+						return new frac_bin(type, list, exp2).draw(set, env, g);
 					frac_exp left = list.left(), right = list.right();
 					// "~~" nests the applications instead of building a list, so each element's
 					// result is applied to the result of the elements before it.
@@ -239,8 +245,8 @@ namespace FractalDiagram
 			return new frac_figset("error","no binary operator: '"+type+"'("+exp1.get_print()+" "+type+" "+exp2.get_print()+")");				
 		}
 		public override frac_expenv apply(frac_exp arg, frac_env env, frac_graphics g){
-			// "body : name" is a lambda. A list argument is applied one element at a time: first
-			// the leading elements, then the last.
+			// "body : name" is a lambda. A list argument is applied one element at a time, the last
+			// first, as frac_apply.draw does.
 			if(type.Equals(":")){
 				if(arg.islist()){
 					frac_exp list = arg.getlist(env ,g);
@@ -248,6 +254,8 @@ namespace FractalDiagram
 						return new frac_expenv(list, env);
 					if(list.isnull())
 						return new frac_expenv(new frac_error("apply: arg list null"), env);
+					if(!list.islist())
+						return apply(list, env, g);
 					frac_exp left = list.left(), right = list.right();
 					return new frac_expenv(new frac_apply(left, new frac_apply(right, this)), env);
 				}
@@ -275,6 +283,8 @@ namespace FractalDiagram
 					return new frac_expenv(eval, env);//error
 				if(eval.isnull())
 					return new frac_expenv(arg, env);//null
+				if(!eval.islist())
+					return new frac_expenv(new frac_apply(arg, eval), env);
 				frac_exp left = eval.left(), right = eval.right();
 				return new frac_expenv(new frac_apply(new frac_apply(arg, left), right), env);
 			}

@@ -111,6 +111,8 @@ namespace FractalDiagram
 					// An empty list is an error, not a no-op.
 					if(lst.isnull()){
 						return(new frac_figset("error","apply: arg list null"));
+					}else if(!lst.islist()){
+						return(new frac_apply(lst , this.exp2).draw(set,env,g));
 					}else{
 						l = lst.left();
 						r = lst.right();

@@ -365,8 +365,8 @@ namespace FractalDiagram
 
 		public override frac_figset draw(frac_figset set, frac_env env, frac_graphics g)
 		{
-			// "++" and "**" fold a list by rewriting it to car + (cdr ++) or car * (cdr **) and
-			// drawing that; a non-list operand is drawn as is.
+			// "++" and "**" fold a list by rewriting it to (car ++) + cdr or (car **) * cdr, where
+			// car holds every element but the last, and drawing that; a non-list is drawn as is.
 			if (type.Equals("++"))
 			{
 				if (exp.islist())
@@ -374,6 +374,7 @@ namespace FractalDiagram
 					frac_exp el = exp.getlist(env,g);
 					if (el.iserror()) return new frac_figset("error",el.get_msg());
 					else if (el.isnull()) return new frac_figset("error","operator ++ : list null");
+					else if (!el.islist()) return el.draw(set,env,g);
 					else
 					{
 						frac_exp car = el.left();
@@ -390,6 +391,7 @@ namespace FractalDiagram
 					frac_exp el = exp.getlist(env,g);
 					if (el.iserror()) return new frac_figset("error",el.get_msg());
 					else if (el.isnull()) return new frac_figset("error","operator ** : list null");
+					else if (!el.islist()) return el.draw(set,env,g);
 					else
 					{
 						frac_exp car = el.left();
@@ -426,8 +428,8 @@ namespace FractalDiagram
 		public override string get_print() {return "("+exp.get_print()+" "+type+")";}
 
 		/// <summary>
-		/// Operator errors are returned as type names, not error types, so callers see iserror()
-		/// false for them.
+		/// The ++ and ** complaints are returned as type names, not error types, so callers see
+		/// iserror() false for them: draw takes a non-list, or a list of figures, as well.
 		/// </summary>
 		public override frac_type get_type (frac_typeenv env, fractal_text text)
 		{
@@ -453,9 +455,9 @@ namespace FractalDiagram
 			{
 				if (tname.Equals("real") || tname.Equals("any"))
 					return new frac_typename("real");
-				else return new frac_typename("operator "+type+" type: "+tname);
+				else return new frac_typeerror("operator "+type+" type: "+tname);
 			}
-			else return new frac_typename("operator "+type+" type: "+tname);
+			else return new frac_typeerror("operator "+type+" type: "+tname);
 		}
 	}
 }

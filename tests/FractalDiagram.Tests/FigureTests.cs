@@ -31,6 +31,44 @@ namespace FractalDiagram.Tests
 		}
 
 		[Fact]
+		public void Polyline_WritesAndDrawsItsNumbersWithAPointUnderACommaCulture()
+		{
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				ClassBubble bubble = new ClassBubble(new fractal_text());
+				bubble.linesfromstring("50,50,1,0;100,0,1,0");
+				Assert.StartsWith("(0.71 tx)*(0.79 tr)*", bubble.get_exp());
+				string log;
+				using(Bitmap bmp = FractalEditTests.draw(bubble.get_exp(), out log))
+				{
+					Assert.True(FractalEditTests.dark(bmp, 0.25, 0.25));
+					Assert.True(FractalEditTests.dark(bmp, 0.75, 0.25));
+					Assert.False(FractalEditTests.dark(bmp, 1.5, 0));
+				}
+				Assert.Contains("Draw: OK", log);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void Copy_HasItsOwnSegmentsAndCycle()
+		{
+			ClassBubble bubble = new ClassBubble(new fractal_text());
+			bubble.fromstring("1,2,3,4,5,6,cycle", "+,1,3,10,-20,30", "50,-50,1,0;100,0,0,1");
+			ClassBubble copy = new ClassBubble(bubble);
+			copy.linesfromstring("100,0,1,1");
+			copy.cyclefromstring("*,2,4,0,0,0");
+			Assert.Equal("50,-50,1,0;100,0,0,1", bubble.linestostring());
+			Assert.Equal("+,1,3,10,-20,30", bubble.cycletostring());
+			Assert.Equal("100,0,1,1", copy.linestostring());
+		}
+
+		[Fact]
 		public void TextForms_ReadBackAsWritten()
 		{
 			ClassBubble bubble = new ClassBubble(new fractal_text());

@@ -184,5 +184,14 @@ namespace FractalDiagram.Tests
 				Assert.Equal("100,0,1,1", dialog.getSourceText());
 			}
 		}
+
+		[Fact]
+		public void HandlePositions_SetPastTheEndLeaveZeroesBetween()
+		{
+			DoubleCollection list = new DoubleCollection();
+			list.set_value(3, 2.5);
+			Assert.Equal(0, list.get_value(2));
+			Assert.Equal(2.5, list.get_value(3));
+		}
 	}
 }
