@@ -71,8 +71,8 @@ namespace FractalDiagram
 			x_list = new DoubleCollection();
 			y_list = new DoubleCollection();
 			
-			XForeColor = new MVColor(0, 0, 0);
-			XBackColor = new MVColor(255, 255, 255);
+			XForeColor = MVColor.black;
+			XBackColor = MVColor.white;
 			set_check(1);
 			max_value = 1;               //再帰画面表示レベル
 			base_length = 1;               //図形の大きさ  ×1/2
@@ -234,7 +234,7 @@ namespace FractalDiagram
 					// repeated only, white neither.
 					if(src_lines.isdraw(kk)){
 						if(src_lines.isrepeat(kk)){
-							XForeColor = new MVColor(0, 0, 0);
+							XForeColor = MVColor.black;
 						}else{
 							XForeColor = new MVColor(0, 0, 255);
 						}
@@ -242,7 +242,7 @@ namespace FractalDiagram
 						if(src_lines.isrepeat(kk)){
 							XForeColor = new MVColor(255, 0, 0);
 						}else{
-							XForeColor = new MVColor(255, 255, 255);
+							XForeColor = MVColor.white;
 						}
 					}
 					if (type.Equals("line")) {

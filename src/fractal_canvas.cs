@@ -57,7 +57,7 @@ namespace FractalDiagram
 				frac_graphics fg = new frac_graphics(g,status,s.Width/2,s.Height/2,d,-d);
 				// The first figure starts at the origin with unit scale in black, and the whole
 				// list is drawn from it.
-				frac_fig fig = new frac_fig(0,0,1,0,new MVColor(0,0,0));
+				frac_fig fig = new frac_fig(0,0,1,0,MVColor.black);
 				frac_figset fs = new frac_figset();
 				fs.add(fig);
 				frac_env env = new frac_env();
