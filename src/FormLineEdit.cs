@@ -661,9 +661,7 @@ namespace FractalDiagram
 		//再描画
 		private void OnPaint(object sender, System.Windows.Forms.PaintEventArgs e) 
 		{
-			Graphics tmp = e.Graphics;
-			paint(new MVGraphics(tmp , this.Font));
-			return;
+			paint(new MVGraphics(e.Graphics , this.Font));
 		}
 //class end
 	}

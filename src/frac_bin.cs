@@ -264,8 +264,7 @@ namespace FractalDiagram
 					if(!name.Equals("")){
 						// newdefine may rename the parameter when its name is already bound, and
 						// it returns the body with matching references replaced.
-						frac_expenv eex = env.newdefine(name, arg, exp1);
-						return new frac_expenv(eex.exp, eex.env);
+						return env.newdefine(name, arg, exp1);
 					}
 				}
 				return new frac_expenv(new frac_error("operator : : no name"), env);

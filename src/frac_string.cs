@@ -235,8 +235,7 @@ namespace FractalDiagram
 					if (f.iserror()) return f;
 					frac_exp a = get_prim();
 					if (a.iserror()) return a;
-					frac_exp b1 = new frac_apply(a,f);
-					e = new frac_apply(e,b1);
+					e = new frac_apply(e,new frac_apply(a,f));
 				}
 				else if (s.Equals("~~"))
 				{
