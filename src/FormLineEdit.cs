@@ -297,10 +297,10 @@ namespace FractalDiagram
 					src_lines.set_y(dd_sel_idx , (long)dd_y2);
 				}
 				if (type.Equals("line")) {
-					draw_repeat(pdc,cnt,atsx,atsy,atex,atey+0,0);
+					draw_repeat(pdc,cnt,atsx,atsy,atex,atey,0);
 				}else if(type.Equals("cycle")){
 					// A cycle figure is always previewed at one level regardless of max_value.
-					draw_repeat(pdc,1,atsx,atsy,atex,atey+0,0);
+					draw_repeat(pdc,1,atsx,atsy,atex,atey,0);
 				}
 			}
 		}

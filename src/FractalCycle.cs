@@ -403,7 +403,7 @@ namespace FractalDiagram
 			int cl1 = step_color.getRed();
 			int cl2 = step_color.getGreen();
 			int cl3 = step_color.getBlue();
-			string str = str1+","+str2+","+str3+","+cl1+","+cl2+","+cl3;;
+			string str = str1+","+str2+","+str3+","+cl1+","+cl2+","+cl3;
 			return(str);
 		}
 		private void  edit_diagram(string src, string cyc)
