@@ -405,7 +405,7 @@ namespace FractalDiagram
 				frac_type res1 = exp1type.conttype();
 				if(res1.iserror()) return res1;
 				// The element type is pushed through the mapped function's type; exp2 and exp1 are
-				// passed along, and they appear to be used for messages.
+				// passed along for the error messages only.
 				frac_type res = exp2type.apply(res1, exp2, exp1);
 				if(res.iserror()) return res;
 				return new frac_typelist(res);
