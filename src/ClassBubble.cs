@@ -62,8 +62,6 @@ namespace FractalDiagram
 			arrow_dst_index = bubble.arrow_dst_index;
 			typ = bubble.typ;
 
-			src = new ClassLines(frac_status);
-			cycle = new ClassCycle();
 			set_src(bubble.src.get_clone());
 			set_cycle(bubble.cycle.get_clone());
 		}
